@@ -209,7 +209,8 @@ namespace OmegaRealisticApparelLayers
 
             // Realistic mode:
             // no hard armor + middle-layer torso armor.
-            if (mode == ApparelCompatibilityMode.Realistic && OneIsHardArmor(a, b) && OneIsMiddleTorsoArmor(a, b))
+            if (mode == ApparelCompatibilityMode.Realistic &&
+                ((a.IsHardArmor && b.IsMiddleTorsoArmor) || (b.IsHardArmor && a.IsMiddleTorsoArmor)))
             {
                 return true;
             }
