@@ -1,6 +1,6 @@
 /*
- * Test helper: builds apparel definitions with one def object per layer, body part group and
- * category defName, as the game's def database gives them, and finds the mod's folder.
+ * Test helper: builds apparel definitions with the launcher's one def object per layer, body part
+ * group and category defName, as the game's def database gives them, and finds the mod's folder.
  */
 using System;
 using System.Collections.Generic;
@@ -12,8 +12,6 @@ namespace OmegaRealisticApparelLayers.Tests
 {
     internal static class Things
     {
-        private static readonly Dictionary<string, Def> Known = new Dictionary<string, Def>();
-
         /// <summary>
         /// Layers, groups and categories are space-separated defNames.
         /// </summary>
@@ -45,17 +43,7 @@ namespace OmegaRealisticApparelLayers.Tests
 
         private static List<T> Named<T>(string names) where T : Def, new()
         {
-            return names.Split(' ').Select(name =>
-            {
-                string key = typeof(T).Name + "/" + name;
-                if (!Known.TryGetValue(key, out Def def))
-                {
-                    def = new T { defName = name };
-                    Known[key] = def;
-                }
-
-                return (T)def;
-            }).ToList();
+            return names.Split(' ').Select(Game.Program.Named<T>).ToList();
         }
     }
 }

@@ -88,27 +88,32 @@ namespace Game
             return mods;
         }
 
+        private static readonly Dictionary<string, Def> KnownDefs = new Dictionary<string, Def>();
+
+        /// <summary>
+        /// The one def object of a type and defName, as the game's def database gives it.
+        /// </summary>
+        public static T Named<T>(string defName) where T : Def, new()
+        {
+            string key = typeof(T).Name + "/" + defName;
+            if (!KnownDefs.TryGetValue(key, out Def def))
+            {
+                def = new T { defName = defName };
+                KnownDefs[key] = def;
+            }
+
+            return (T)def;
+        }
+
         /// <summary>
         /// Reads the ThingDefs of a file in the game's Defs format, with one def object per layer,
         /// body part group and category defName.
         /// </summary>
         private static List<ThingDef> ReadThingDefs(string path)
         {
-            Dictionary<string, Def> known = new Dictionary<string, Def>();
-
             List<T> Named<T>(XElement list) where T : Def, new()
             {
-                return list?.Elements("li").Select(li =>
-                {
-                    string key = typeof(T).Name + "/" + li.Value;
-                    if (!known.TryGetValue(key, out Def def))
-                    {
-                        def = new T { defName = li.Value };
-                        known[key] = def;
-                    }
-
-                    return (T)def;
-                }).ToList();
+                return list?.Elements("li").Select(li => Program.Named<T>(li.Value)).ToList();
             }
 
             return XElement.Load(path).Elements("ThingDef").Select(thing =>
