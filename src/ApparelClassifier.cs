@@ -23,28 +23,28 @@ namespace OmegaRealisticApparelLayers
         {
             string text = BuildSearchText(def);
 
-            bool covers_torso =
+            bool isShellTorso =
                 HasLayer(def, "Shell") && Covers(def, "Torso");
 
-            bool covers_middle_torso =
+            bool isMiddleTorso =
                 HasLayer(def, "Middle") && Covers(def, "Torso");
 
-            bool has_overhead_layer =
+            bool hasOverheadLayer =
                 HasLayer(def, "Overhead");
 
-            bool has_eye_layer =
+            bool hasEyeCoverLayer =
                 HasLayer(def, "EyeCover");
 
             // Any one of these marks the item as belt-like, and every utility flag below depends
             // on it. For example, a label containing "pack" counts even without a Belt layer.
-            bool has_belt_like_covering =
+            bool isBeltLike =
                 HasLayer(def, "Belt") ||
                 Covers(def, "Waist") ||
                 HasAny(text, "utility", "belt", "pack", "backpack", "quiver", "bag", "bandolier");
 
             // Armour category membership serves as helmet evidence. Inverted, it also lets plain
             // Shell torso items count as outerwear.
-            bool is_powered_or_helmet =
+            bool inArmorCategory =
                 HasThingCategory(def, "ApparelArmor") ||
                 HasThingCategory(def, "ArmorHeadgear");
 
@@ -69,7 +69,7 @@ namespace OmegaRealisticApparelLayers
                     HasAny(text, "mask", "gasmask", "gas mask", "veil", "blindfold", "respirator", "mouth"),
 
                 IsEyeCover =
-                    has_eye_layer ||
+                    hasEyeCoverLayer ||
                     Covers(def, "Eyes") ||
                     HasAny(text, "glasses", "goggles", "monocle", "visor", "gunlink", "targeting"),
             };
@@ -77,13 +77,13 @@ namespace OmegaRealisticApparelLayers
             // Order matters here: goggles can also contain "visor", and masks can contain
             // headwear-like covering tags in some mod support patches.
             result.IsHelmet =
-                has_overhead_layer && !result.IsEyeCover && !result.IsFaceCover &&
-                (is_powered_or_helmet || HasAny(text, "helmet", "hardhat", "helm", "casque"));
+                hasOverheadLayer && !result.IsEyeCover && !result.IsFaceCover &&
+                (inArmorCategory || HasAny(text, "helmet", "hardhat", "helm", "casque"));
 
             // Computed after IsHelmet, so an item cannot be both. Cap-like keywords are not enough
             // without the Overhead layer.
             result.IsSoftHeadwear =
-                has_overhead_layer &&
+                hasOverheadLayer &&
                 !result.IsHelmet &&
                 !result.IsEyeCover &&
                 !result.IsFaceCover &&
@@ -98,13 +98,13 @@ namespace OmegaRealisticApparelLayers
                 result.IsFaceCover ||
                 result.IsEyeCover ||
                 result.IsScarf ||
-                has_overhead_layer ||
+                hasOverheadLayer ||
                 Covers(def, "UpperHead") ||
                 Covers(def, "FullHead");
 
             // Needs both a Shell layer over the torso and a heavy-armour keyword.
             result.IsHardArmor =
-                covers_torso && IsHardArmorText(text);
+                isShellTorso && IsHardArmorText(text);
 
             result.IsAmmoCarrier =
                 HasAny(text, "quiver", "ammo pack", "ammopack", "bandolier", "munitions", "ammunition");
@@ -112,26 +112,26 @@ namespace OmegaRealisticApparelLayers
             // For example, a Shell torso item in ApparelArmor with "duster" in its text is
             // outerwear, but the same item without the keyword is not.
             result.IsOuterwear =
-                covers_torso &&
+                isShellTorso &&
                 !result.IsHardArmor &&
                 !result.IsAmmoCarrier &&
-                (HasOuterwearText(text) || !is_powered_or_helmet);
+                (HasOuterwearText(text) || !inArmorCategory);
 
             // Does not depend on IsHardArmor, so an item with Shell and Middle layers over the
             // torso can carry both flags.
             result.IsMiddleTorsoArmor =
-                covers_middle_torso &&
-                (is_powered_or_helmet || HasAny(text, "vest", "cuirass", "corset", "armor", "armour"));
+                isMiddleTorso &&
+                (inArmorCategory || HasAny(text, "vest", "cuirass", "corset", "armor", "armour"));
 
             // Ammo carriers count as utility even without belt-like coverage, for example through
             // "munitions".
             result.IsUtility =
-                has_belt_like_covering || result.IsAmmoCarrier;
+                isBeltLike || result.IsAmmoCarrier;
 
             // A defensive keyword removes the item from both the back and waist groups below, so
             // it fails every utility pairing.
             result.IsDefensiveUtility =
-                has_belt_like_covering &&
+                isBeltLike &&
                 HasAny(text,
                     "shield", "smokepop", "firefoam", "deadlife", "disruptor", "turret",
                     "tox", "jump", "control", "bandwidth", "cerebrex", "hunter");
@@ -139,12 +139,12 @@ namespace OmegaRealisticApparelLayers
             // Both this flag and the waist flag require belt-like coverage and no defensive
             // keyword. "bag" alone satisfies both the belt-like gate and this keyword test.
             result.IsSimpleBackUtility =
-                has_belt_like_covering &&
+                isBeltLike &&
                 !result.IsDefensiveUtility &&
                 HasAny(text, "backpack", "quiver", "medicbag", "medic bag", "ammo", "bag");
 
             result.IsWaistUtility =
-                has_belt_like_covering &&
+                isBeltLike &&
                 !result.IsDefensiveUtility &&
                 HasAny(text, "belt", "toolbelt", "tool belt", "bandolier", "sash");
 
