@@ -21,7 +21,7 @@ namespace OmegaRealisticApparelLayers
             }
 
             ApparelCompatibilityMode mode =
-                (ApparelCompatibilityMode)(OmegaRealisticApparelLayersMod.Settings?.mode ?? ApparelCompatibilityMode.Realistic);
+                OmegaRealisticApparelLayersMod.Settings?.mode ?? ApparelCompatibilityMode.Realistic;
 
             __result = ApparelCompatibilityRules.CanWearTogether(A, B, mode);
             // Returning false skips the original method, so the body parameter plays no part in
