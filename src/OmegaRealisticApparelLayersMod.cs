@@ -38,7 +38,7 @@ namespace OmegaRealisticApparelLayers
             DrawMode(listing, ApparelCompatibilityMode.StrictVanillaPlus);
             DrawMode(listing, ApparelCompatibilityMode.Realistic);
             DrawMode(listing, ApparelCompatibilityMode.Lenient);
-			DrawMode(listing, ApparelCompatibilityMode.CloudLike);
+            DrawMode(listing, ApparelCompatibilityMode.CloudLike);
 
             listing.GapLine();
             listing.Label("ORAL.CurrentMode".Translate(ModeLabel(Settings.mode)));
