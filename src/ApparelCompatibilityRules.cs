@@ -289,11 +289,6 @@ namespace OmegaRealisticApparelLayers
             return a.IsOuterwear != b.IsOuterwear;
         }
 
-        private static bool OneIsMiddleTorsoArmor(ApparelClass a, ApparelClass b)
-        {
-            return a.IsMiddleTorsoArmor != b.IsMiddleTorsoArmor;
-        }
-
         private static bool OneIsSimpleBackUtility(ApparelClass a, ApparelClass b)
         {
             return a.IsSimpleBackUtility != b.IsSimpleBackUtility;
